@@ -26,7 +26,7 @@ public class Timer : MonoBehaviour
         if (FindObjectOfType<StatusBar>().cureIsCollected && counting == false)
         {
             timerTime = startTime;
-            displayTime(timerTime);
+            timerUI.SetText(displayTime(timerTime));
             timer.enabled = true;
             counting = true;
         }
