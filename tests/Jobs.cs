@@ -128,7 +128,9 @@ public class Jobs : Scene
         Assert.False(Find("countdown").activeInHierarchy);
         Assert.Equal(5, Get<CountdownController>("countdown").countdownTime);
         Put("player", 0f, -14f);
-        Program.Play(280);
+        Program.Play(200);
+        Assert.Equal(1, Count("cure"));
+        Program.Play(80);
         Assert.Equal(1f, Get<Image>("cureItem").color.a);
         Assert.Equal(0, Count("cure"));
         Assert.True(Find("return").activeSelf);
@@ -209,12 +211,14 @@ public class Jobs : Scene
         var pointer = Find("pointer").transform;
         Put("player", 2f, 0f);
         direction.ShowDirection();
-        for (int i = 0; i < 60; i++)
+        var swing = Enumerable.Range(0, 60).Select(i =>
         {
             Program.Play(1);
             Assert.Equal(2f, pointer.position.x);
-            Assert.InRange(Bearing(new Vector3(), pointer.right) - Bearing(player.transform.position, new Vector3(0f, -14f)), -17f, 17f);
-        }
+            return Bearing(new Vector3(), pointer.right) - Bearing(player.transform.position, new Vector3(0f, -14f));
+        }).ToList();
+        Assert.InRange(swing.Min(), -17f, -13f);
+        Assert.InRange(swing.Max(), 13f, 17f);
         Program.Play(91);
         Assert.False(pointer.gameObject.activeSelf);
         Get<Status>("status").cureIsCollected = true;
