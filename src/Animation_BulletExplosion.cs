@@ -25,6 +25,7 @@ public class Animation_BulletExplosion : MonoBehaviour
                 var distance = (GameObject.Find("player").transform.position - gameObject.transform.position).magnitude;
                 FindObjectOfType<AudioManager>().PlayRelativeToDistance("CannonHittingSound", distance, 2);
                 PlayAnimation();
+                gameObject.GetComponent<Bullet>().IsDestroyed = true;
             }
         }
         if(gameObject.GetComponent<BulletEnemy>() != null)
@@ -35,6 +36,7 @@ public class Animation_BulletExplosion : MonoBehaviour
                 // volume.
                 FindObjectOfType<AudioManager>().Play("CannonHittingSound");
                 PlayAnimation();
+                gameObject.GetComponent<BulletEnemy>().isDestroyed = true;
             }
         }
     }
@@ -42,7 +44,8 @@ public class Animation_BulletExplosion : MonoBehaviour
     void PlayAnimation()
     {
         b_Animator.SetTrigger("Hit");
-        // Stopping the body lets the hit animation play where the impact happened.
+        // Stopping the body lets the hit animation play where the impact happened; the callers mark
+        // the shot as done, so it does not splash as well.
         b_rb.velocity = new Vector3(0f, 0f, 0f);
     }
 }

@@ -8,7 +8,8 @@ public class Bullet : MonoBehaviour
 
     Animator bullet_Animator;
 
-    bool IsDestroyed = false;
+    [HideInInspector]
+    public bool IsDestroyed = false;
 
     void Start()
     {
@@ -32,8 +33,8 @@ public class Bullet : MonoBehaviour
 
     void Update()
     {
-        // A shot that slowed below 1 without a hit counts as falling into the water, and the flag
-        // makes the splash play only once.
+        // A shot that slowed below 1 without a hit counts as falling into the water, and the flag,
+        // also set by a hit, makes the splash play only once and never after a hit.
         if (rb.velocity.magnitude < 1 && !IsDestroyed)
         {
             var distance = (GameObject.Find("player").transform.position - transform.position).magnitude;

@@ -8,7 +8,8 @@ public class BulletEnemy : MonoBehaviour
 
     Animator bullet_Animator;
 
-    bool isDestroyed = false;
+    [HideInInspector]
+    public bool isDestroyed = false;
 
     void Start()
     {

@@ -135,9 +135,10 @@ public class Enemy : MonoBehaviour
     public void TakeDamage(int damage)
     {
         health -= damage;
-        // Die can run again on later hits because health keeps going down.
-        if(health <= 0)
+        // Die runs once, on the hit that sinks the ship.
+        if(health <= 0 && alive)
         {
+            alive = false;
             Die(); 
         }
     }

@@ -15,6 +15,9 @@ public class ItemsHandler : MonoBehaviour
 
     Stack<GameObject> powerUpStack = new Stack<GameObject>();
 
+    // One generator serves every roll, so rolls made close together stay independent.
+    System.Random rnd = new System.Random();
+
     public void DropPowerUps(string enemyType, Vector3 positionOfEnemy)
     {
         position = positionOfEnemy;
@@ -57,9 +60,6 @@ public class ItemsHandler : MonoBehaviour
 
     private void DropPowerUpByChance(int chance)
     {
-        // A new System.Random seeded from the clock on each call can repeat results when called
-        // quickly.
-        System.Random rnd = new System.Random();
         if(chance >= rnd.Next(0, 100))
         {
             DropPowerUp();
@@ -68,7 +68,6 @@ public class ItemsHandler : MonoBehaviour
 
     private void ShowDirectionByChance(int chance)
     {
-        System.Random rnd = new System.Random();
         if (chance >= rnd.Next(0, 100))
         {
             FindObjectOfType<DirectionPointer>().ShowDirection();
@@ -97,7 +96,6 @@ public class ItemsHandler : MonoBehaviour
 
     public void fillPowerUpStack()
     {
-        System.Random rnd = new System.Random();
         int[] randomIndexes = Enumerable.Range(0, 3).OrderBy(x => rnd.Next()).ToArray();
 
         for (int i = 0; i < 3; i++)

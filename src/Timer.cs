@@ -26,6 +26,7 @@ public class Timer : MonoBehaviour
         if (FindObjectOfType<StatusBar>().cureIsCollected && counting == false)
         {
             timerTime = startTime;
+            sumDeltaTime = 0f;
             timerUI.SetText(displayTime(timerTime));
             timer.enabled = true;
             counting = true;

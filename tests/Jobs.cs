@@ -36,7 +36,8 @@ public class Jobs : Scene
         Assert.Equal(2, Count(heard, "sound BulletFiring"));
         Assert.Equal(40, enemy.health);
         Assert.InRange(Volume(heard, "CannonHittingSound"), 0.25f, 0.5f);
-        Assert.Contains(Engine.objects, go => go.name == "bullet(Clone)" && go.GetComponent<Rigidbody2D>().velocity.magnitude == 0f);
+        Assert.DoesNotContain("SplashSound", heard);
+        Assert.Contains(Engine.objects, go => go.name == "bullet(Clone)" && go.GetComponent<Rigidbody2D>().velocity.magnitude == 0f && go.GetComponent<Animator>().state == "Hit");
         heard = Heard(() => Program.Play(150));
         Assert.Contains("sound SplashSound", heard);
         Assert.Equal(0, Count("bullet(Clone)"));
@@ -60,8 +61,9 @@ public class Jobs : Scene
     {
         Put("small", 50f, 50f);
         Put("normal", 0f, -4f);
-        Program.Play(170);
+        var heard = Heard(() => Program.Play(170));
         Assert.Equal(90, player.health);
+        Assert.DoesNotContain("SplashSound", heard);
         Assert.Equal(90f, Get<Slider>("healthBar").value);
         player.health = 10;
         Program.Play(130);
@@ -85,6 +87,9 @@ public class Jobs : Scene
         var heard = Heard(() => big.TakeDamage(20));
         Assert.Contains("sound ShipExplosionSound", heard);
         Assert.True(Items() >= 2);
+        Assert.Equal(3, Get<ItemsHandler>("itemsHandler").getEnemyPoints());
+        heard = Heard(() => big.TakeDamage(20));
+        Assert.DoesNotContain("ShipExplosionSound", heard);
         Assert.Equal(3, Get<ItemsHandler>("itemsHandler").getEnemyPoints());
         Program.Play(1);
         Assert.False(big.alive);
@@ -140,6 +145,9 @@ public class Jobs : Scene
     [Fact]
     public void ReturnTimer_CountsDownEachSecondAndAtZeroTheGameIsLost()
     {
+        Find("return").SetActive(true);
+        Program.Play(100);
+        Find("return").SetActive(false);
         player.PlayerFoundCure();
         Assert.Equal("1:00", Text("return"));
         Program.Play(51);
@@ -304,6 +312,7 @@ public class Jobs : Scene
         var heard = Heard(() => Program.Play(20, "fire"));
         Assert.Equal(0, Count("island(Clone)"));
         Assert.Contains("sound CannonHittingSound", heard);
+        Assert.DoesNotContain("SplashSound", heard);
     }
 
     [Fact]
