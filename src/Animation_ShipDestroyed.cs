@@ -10,16 +10,16 @@ public class Animation_ShipDestroyed : MonoBehaviour
 
     Animator b_Animator;
     Rigidbody2D b_rb;
-    Enemy b_obj;
+    Enemy b_enemy;
     int b_starthealth;
     // Start is called before the first frame update
     void Start()
     {
         b_Animator = gameObject.GetComponent<Animator>();
         b_rb = gameObject.GetComponent<Rigidbody2D>();
-        b_obj = gameObject.GetComponent<Enemy>();
+        b_enemy = gameObject.GetComponent<Enemy>();
         // Health is read once here, so later changes to the starting value are not seen.
-        b_starthealth = b_obj.health;
+        b_starthealth = b_enemy.health;
     }
 
     // Update is called once per frame
@@ -27,20 +27,20 @@ public class Animation_ShipDestroyed : MonoBehaviour
     {
         // These checks run on every frame, so each trigger is set again while health stays below
         // its threshold.
-        if(b_obj.health <= b_starthealth - stepsDestroy)
+        if(b_enemy.health <= b_starthealth - stepsDestroy)
         {
             PlayAnimation("Destroyed1");
-            Debug.Log("health = " + b_obj.health);
+            Debug.Log("health = " + b_enemy.health);
         }
-        if (b_obj.health <= b_starthealth - 2 * stepsDestroy)
+        if (b_enemy.health <= b_starthealth - 2 * stepsDestroy)
         {
             PlayAnimation("Destroyed2");
-            Debug.Log("2 -- health = " + b_obj.health);
+            Debug.Log("2 -- health = " + b_enemy.health);
         }
-        if (b_obj.health <= 0)
+        if (b_enemy.health <= 0)
         {
             // Clearing alive stops Enemy from moving and shooting.
-            b_obj.alive = false;
+            b_enemy.alive = false;
             PlayAnimation("Destroyed3");
         }
     }

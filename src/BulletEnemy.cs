@@ -19,12 +19,12 @@ public class BulletEnemy : MonoBehaviour
 
     void OnTriggerEnter2D(Collider2D hittedObject)
     {
-        Player classs = hittedObject.GetComponent<Player>();
-        if(classs != null)
+        Player player = hittedObject.GetComponent<Player>();
+        if(player != null)
         {
             // Only objects with a Player component take damage, and the collider is removed so a
             // shot hits only once.
-            classs.TakeDamage(damage);
+            player.TakeDamage(damage);
             Destroy(gameObject.GetComponent<Collider2D>());
         }
     }

@@ -59,11 +59,10 @@ public class DirectionPointer : MonoBehaviour
             pointer.transform.position = player.transform.position;
             compas.transform.position = player.transform.position;
 
-            var test = (targetPosition);
             // The direction is measured from the camera with z flattened, not from the player.
             var from = Camera.main.transform.position;
             from.z = 0;
-            var direction = (test - from).normalized;
+            var direction = (targetPosition - from).normalized;
 
             float angle = (Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg) % 360;
 

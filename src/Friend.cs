@@ -34,8 +34,7 @@ public class Friend : MonoBehaviour
         {
             alive = true;
             // This gives Player and Status the flags for the found friend and the shown story.
-            var classs = player.GetComponent<Player>();
-            classs.FoundFriend = true;
+            player.GetComponent<Player>().FoundFriend = true;
             dialogueAnimator.SetBool("isOpen", true);
             image1.SetActive(false);
             image2.SetActive(true);
