@@ -25,7 +25,7 @@ public class DirectionPointer : MonoBehaviour
         pointer.transform.position = player.transform.position;
         compas.transform.position = player.transform.position;
 
-        timeToShow = (float)milliseconds / (float)1000;
+        timeToShow = milliseconds / 1000f;
         timeShown = 0;
 
         // The pointer aims at the cure until it is collected, then at "island_home"; this needs a
@@ -86,7 +86,7 @@ public class DirectionPointer : MonoBehaviour
                     swingPositive = true;
                 }
             }
-            Vector3 newRotation = new Vector3(0.0f, 0.0f, (angle));
+            Vector3 newRotation = new Vector3(0.0f, 0.0f, angle);
             pointer.transform.localEulerAngles = newRotation;
         }
     }

@@ -78,13 +78,13 @@ public class ItemsHandler : MonoBehaviour
     {
         // The stack is refilled with a shuffled set of the three items, so every three drops give
         // each kind once.
-        if (Enumerable.Count(powerUpStack) == 0)
+        if (powerUpStack.Count == 0)
         {
             fillPowerUpStack();
         }
 
         // A failed refill is logged instead of popping an empty stack, which would throw.
-        if (Enumerable.Count(powerUpStack) != 0)
+        if (powerUpStack.Count != 0)
         {
             Instantiate(powerUpStack.Pop(), new Vector3(position.x + Random.Range(-1.5f, 1.5f), position.y + Random.Range(-1.5f, 1.5f), position.z), Quaternion.Euler(new Vector3(0, 0, 0)));
         }
